@@ -400,13 +400,13 @@ public class Menu : MonoBehaviour
     }
 
     /// <summary>
-    /// The child looked up here is "OK", while the other handlers look up "Ok". The Ok/Yes/No
-    /// layout is restored for the next confirm popup.
+    /// Closes an info popup (ModeOpen, HighScoreStart). Its "Ok" is hidden and the Yes/No layout is
+    /// restored for the next confirm popup.
     /// </summary>
     public void Ok()
     {//팝업에서 오케이 선택
         SoundMgr.inst.ShotSound(4);
-        popUp.transform.FindChild("OK").gameObject.SetActive(false);
+        popUp.transform.FindChild("Ok").gameObject.SetActive(false);
         popUp.transform.FindChild("Yes").gameObject.SetActive(true);
         popUp.transform.FindChild("No").gameObject.SetActive(true);
         popUp.SetActive(false);
@@ -455,6 +455,8 @@ public class Menu : MonoBehaviour
         // playerSpain.
         player.playerSpain[shopScript.characterNumTemp].state.SetAnimation(0, "idle", true);
         Time.timeScale = 1;
+
+        player.Reset();
     }
 
     public void StageLevelDown()
