@@ -34,7 +34,6 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            serviceUp = true;
             localUser = new LocalUser();
             scores.Clear();
             achievements.Clear();

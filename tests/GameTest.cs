@@ -21,6 +21,7 @@ public abstract class GameTest : IDisposable
     {
         PlayerPrefs.path = prefsFile;
         UnityBinder.marketVersion = UnityBinder.appVersion;
+        Social.serviceUp = true;
         UnityEngine.Random.InitState(7);
         Console.SetOut(printed);
     }
