@@ -117,8 +117,8 @@ namespace UnityEngine
     {
         internal bool started;
 
-        public void StartCoroutine(string methodName) => Engine.Run(this, methodName, (IEnumerator)Engine.Call(this, methodName));
-        public void StartCoroutine(IEnumerator routine) => Engine.Run(this, null, routine);
+        public void StartCoroutine(string methodName) => Engine.StartRoutine(this, methodName, (IEnumerator)Engine.Call(this, methodName));
+        public void StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, null, routine);
 
         public void StopCoroutine(string methodName)
         {
@@ -223,7 +223,7 @@ namespace UnityEngine
             for (int i = (int)Math.Round(seconds / FrameTime); i > 0; i--) Step();
         }
 
-        internal static void Run(MonoBehaviour owner, string name, IEnumerator steps)
+        internal static void StartRoutine(MonoBehaviour owner, string name, IEnumerator steps)
         {
             var r = new Routine { owner = owner, name = name, steps = steps };
             routines.Add(r);

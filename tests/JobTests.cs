@@ -18,6 +18,12 @@ public class JobTests : GameTest
         Assert.False(Shown("CompanyBack") || Shown("WarningMsg") || Shown("PopUp"));
         Assert.Equal((7, 3), (player.destroyNum, player.deadNum));
         Assert.Same(menu.highscoreOffSpr, menu.highScoreBtn.GetComponent<UnityEngine.UI.Image>().sprite);
+
+        Launch(("StageMissionNum1", 11));
+        Assert.Equal("Highscore mode\nhas opened", Message);
+        Assert.Same(menu.highscoreSpr, menu.highScoreBtn.GetComponent<UnityEngine.UI.Image>().sprite);
+        Launch();
+        Assert.False(Shown("PopUp"));
     }
 
     [Fact]

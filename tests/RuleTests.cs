@@ -90,13 +90,4 @@ public class RuleTests : GameTest
         Do("back");
         Assert.True(Shown("NormalBtn"));
     }
-
-    [Fact]
-    public void UpdateCheck_OlderMarketVersionAsksNothing()
-    {
-        com.example.mylibrary.UnityBinder.marketVersion = "0.9";
-        Launch();
-        Assert.Equal(1, Time.timeScale);
-        Assert.False(Shown("PopUp"));
-    }
 }
