@@ -183,7 +183,8 @@ public class Scene
                 var type = typeof(Menu).Assembly.GetType(names[0], true);
                 var target = Engine.Objects.Select(o => o.GetComponent(type)).First(c => c != null);
                 object[] args = words.Skip(2).Select(w => (object)int.Parse(w)).ToArray();
-                type.GetMethods().First(m => m.Name == names[1] && m.GetParameters().Length == args.Length).Invoke(target, args);
+                var handler = type.GetMethods().FirstOrDefault(m => m.Name == names[1] && m.GetParameters().Length == args.Length);
+                (handler ?? throw new ArgumentException("no button " + words[1])).Invoke(target, args);
                 Engine.Step();
                 break;
             case "tap":
