@@ -2,7 +2,6 @@
 // game calls through it (com.unity3d.player.UnityPlayer, the plug-in com.example.mylibrary.UnityBinder),
 // not Android: a static call goes to the C# class of the same name here. Billing answers unpaid.
 using System;
-using System.Reflection;
 using UnityEngine;
 
 namespace UnityEngine

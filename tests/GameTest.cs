@@ -72,4 +72,12 @@ public abstract class GameTest : IDisposable
         WaitForEnemy(true);
         Do("tap");
     }
+
+    /// <summary>A tap as soon as the enemy is out, with the blade off it.</summary>
+    protected void Miss()
+    {
+        WaitForEnemy();
+        Assert.False(BladeOnEnemy());
+        Do("tap");
+    }
 }

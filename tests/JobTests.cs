@@ -60,9 +60,7 @@ public class JobTests : GameTest
     {
         Launch(("StageMissionNum1", 2));
         Do("click Menu.NormalStart");
-        WaitForEnemy();
-        Assert.False(BladeOnEnemy());
-        Do("tap");
+        Miss();
         Assert.Equal("failed", player.result.AnimationName);
         Assert.True(player.cameraShake.shake > 0);
         Do("wait 1");
@@ -82,8 +80,8 @@ public class JobTests : GameTest
         Kill();
         Do("wait 2", "click Player.Reset");
         Assert.Equal("Challenge 2", menu.stageNum.text);
-        WaitForEnemy();
-        Do("tap", "wait 1", "click Player.Reset");
+        Miss();
+        Do("wait 1", "click Player.Reset");
         Assert.Equal("Challenge 2", menu.stageNum.text);
         Assert.False(Shown("Result") || Shown("Reset2Btn"));
         WaitForEnemy();
@@ -105,8 +103,8 @@ public class JobTests : GameTest
         Do("click Menu.HighScoreStart");
         Kill();
         Assert.Equal("HighScore 1", menu.stageNum.text);
-        WaitForEnemy();
-        Do("tap", "wait 1");
+        Miss();
+        Do("wait 1");
         Assert.Equal(1, PlayerPrefs.GetInt("StageMissionNum2"));
         Assert.Equal(1, Social.scores[ScoreBoard]);
     }

@@ -80,8 +80,8 @@ public class RuleTests : GameTest
         Assert.True(Shown("PopUp_Option"));
         Do("back");
         Assert.False(Shown("PopUp_Option"));
-        WaitForEnemy();
-        Do("tap", "back");
+        Miss();
+        Do("back");
         Assert.False(Shown("PopUp_Option"));
         Do("wait 1", "click Menu.IngameShop", "click Shop.Character 1", "back");
         Assert.True(Shown("ShopPanel") && !Shown("PopUp"));
