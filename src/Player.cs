@@ -142,7 +142,7 @@ public class Player : MonoBehaviour
         {
             rotationPlus = Random.Range(3.5f, 5);
         }
-        else if (stageMissionNum1 < 91)
+        else
         {
             rotationPlus = Random.Range(4f, 5f);
         }

@@ -27,7 +27,7 @@ public class PluginManager : MonoBehaviour
         string AppVersion = jc.CallStatic<string>("getAppVersion");
         string marketVersion = jc.CallStatic<string>("getMarketVersionFast");
 
-        if (marketVersion.CompareTo(AppVersion) > 0)
+        if (System.Version.TryParse(marketVersion, out System.Version market) && market > new System.Version(AppVersion))
         {
             Time.timeScale = 0f;
 

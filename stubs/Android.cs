@@ -34,7 +34,8 @@ namespace com.example.mylibrary
 {
     public static class UnityBinder
     {
-        public const string appVersion = "1.0";
+        /// <summary>The installed app's version (setting: APP_VERSION); 1.0 unless set.</summary>
+        public static string appVersion = Environment.GetEnvironmentVariable("APP_VERSION") ?? "1.0";
         /// <summary>The market's version (setting: MARKET_VERSION); the app's own unless set.</summary>
         public static string marketVersion = Environment.GetEnvironmentVariable("MARKET_VERSION") ?? appVersion;
         /// <summary>Billing answers unpaid; only a test's own call sets this.</summary>

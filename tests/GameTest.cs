@@ -20,7 +20,7 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         PlayerPrefs.path = prefsFile;
-        UnityBinder.marketVersion = UnityBinder.appVersion;
+        UnityBinder.marketVersion = UnityBinder.appVersion = "1.0";
         Social.serviceUp = true;
         UnityEngine.Random.InitState(7);
         Console.SetOut(printed);

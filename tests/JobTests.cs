@@ -36,6 +36,10 @@ public class JobTests : GameTest
         Assert.True(Shown("OK") && !Shown("Yes") && !Shown("No") && !Shown("Ok"));
         Do("click PluginManager.UpdateOk");
         Assert.Contains("[open] market://details?id=", Printed());
+
+        (UnityBinder.appVersion, UnityBinder.marketVersion) = ("1.9", "1.10");
+        Launch();
+        Assert.Equal("Update Ok?", Message);
     }
 
     [Fact]
@@ -53,6 +57,11 @@ public class JobTests : GameTest
         Do("wait 2");
         Assert.Equal(2, Social.scores[StageBoard]);
         Assert.True(Shown("Reset2Btn"));
+
+        Launch(("NowLevelNum", 95));
+        Do("click Menu.NormalStart");
+        Kill();
+        Assert.Equal("94", player.killFont.text);
     }
 
     [Fact]
