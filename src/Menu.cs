@@ -429,8 +429,7 @@ public class Menu : MonoBehaviour
             Time.timeScale = 0;
             // The selected level falls back to the highest cleared stage, and then to 1, when the
             // keys are missing.
-            int temp = PlayerPrefs.GetInt("StageMissionNum1", 1);
-            levelNum = PlayerPrefs.GetInt("NowLevelNum", temp);
+            levelNum = PlayerPrefs.GetInt("NowLevelNum", PlayerPrefs.GetInt("StageMissionNum1", 1));
             level.text = levelNum.ToString();
             popUp_Option.SetActive(true);
             player.keyOn = true;
@@ -446,10 +445,9 @@ public class Menu : MonoBehaviour
         player.rotationPlus = 0;
         // Restarts at the saved selection, not at levelNum, so changes made in the options panel
         // without Enter are discarded.
-        int temp = PlayerPrefs.GetInt("NowLevelNum", PlayerPrefs.GetInt("StageMissionNum1", 1));
-        player.stageMissionNum1 = temp;
+        player.stageMissionNum1 = PlayerPrefs.GetInt("NowLevelNum", PlayerPrefs.GetInt("StageMissionNum1", 1));
         player.GameOver();
-        // The starting rotation is set again after GameOver. The same value appears in ReStart.
+        // The starting rotation is set again after GameOver. The same value appears in OptionEnter.
         player.rotation = 41.463f;
         // characterNumTemp picks the active skin's skeleton. The index must be in range of
         // playerSpain.
@@ -497,8 +495,7 @@ public class Menu : MonoBehaviour
         PlayerPrefs.Save();
         popUp_Option.SetActive(false);
         player.rotationPlus = 0;
-        int temp = PlayerPrefs.GetInt("NowLevelNum", PlayerPrefs.GetInt("StageMissionNum1", 1));
-        player.stageMissionNum1 = temp;
+        player.stageMissionNum1 = PlayerPrefs.GetInt("NowLevelNum", PlayerPrefs.GetInt("StageMissionNum1", 1));
         player.GameOver();
         player.rotation = 41.463f;
         player.playerSpain[shopScript.characterNumTemp].state.SetAnimation(0, "idle", true);
@@ -584,7 +581,6 @@ public class Menu : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        bool falseValue = true;
         //버튼 체크
         //버튼 판단
         if (RuntimePlatform.Android == Application.platform)
@@ -595,9 +591,9 @@ public class Menu : MonoBehaviour
                 // btnCode is 0 on the main menu and 1 in game. MenuBtnOff and MenuBtnOn switch it.
                 if (btnCode == 0)
                 {// 메뉴 버튼
-                    // falseValue is true, so this branch runs when both the shop and a popup are
-                    // open. The shop's own confirm dialog is closed before the shop itself.
-                    if ((shop.activeSelf == falseValue) && (popUp.activeSelf == falseValue))
+                    // This branch runs when both the shop and a popup are open. The shop's own
+                    // confirm dialog is closed before the shop itself.
+                    if (shop.activeSelf && popUp.activeSelf)
                     {
                         shopScript.ShopNo();
                     }
@@ -620,7 +616,7 @@ public class Menu : MonoBehaviour
                     {
                         OptionOut();
                     }
-                    else if ((shop.activeSelf == falseValue) && (popUp.activeSelf == falseValue))
+                    else if (shop.activeSelf && popUp.activeSelf)
                     {
                         shopScript.ShopNo();
                     }

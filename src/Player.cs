@@ -269,7 +269,6 @@ public class Player : MonoBehaviour
     void Update()
     {
 
-        bool ar = true;
         dummy.transform.RotateAround(transform.position, new Vector3(0, 0, 1), speed * Time.deltaTime);
 
         if (left == false)
@@ -346,12 +345,12 @@ public class Player : MonoBehaviour
                             destroyNum++;
                             googleManager.DestroyAchievement(destroyNum);
                             int randomCoinInt = Random.Range(0, 10);
-                            if (randomCoinInt > 6 && coinDouble == !ar)
+                            if (randomCoinInt > 6 && !coinDouble)
                             {
                                 StartCoroutine("CoinEffectOn");
                                 shop.coinNum += 10;
                             }
-                            else if (randomCoinInt > 6 && coinDouble == ar)
+                            else if (randomCoinInt > 6 && coinDouble)
                             {
                                 StartCoroutine("CoinEffectOn");
                                 shop.coinNum += 20;
