@@ -49,7 +49,7 @@ public class Player : MonoBehaviour
 
     private int speed = 100;
 
-    private float cameraSize1;
+    private float startSize;
 
     private bool clearOn = false;
     private bool spotted;
@@ -72,10 +72,10 @@ public class Player : MonoBehaviour
     IEnumerator EnemyInSpain()
     {
 
-        TrackEntry track3 = enemyBgUp.state.SetAnimation(0, "in_up", false);
+        TrackEntry track = enemyBgUp.state.SetAnimation(0, "in_up", false);
         enemyBgDown.state.SetAnimation(0, "in_down", false);
 
-        yield return new WaitForSpineAnimationComplete(track3);
+        yield return new WaitForSpineAnimationComplete(track);
 
         enemyBgUp.state.AddAnimation(0, "idle_up", true, 0);
         enemyBgDown.state.AddAnimation(0, "idle_down", true, 0);
@@ -223,8 +223,8 @@ public class Player : MonoBehaviour
     IEnumerator CameraSize2()
     {
         yield return new WaitForSeconds(0.5f);
-        cameraSize1 = mainCamera.GetComponent<Camera>().orthographicSize;
-        for (float i = cameraSize1; i <= 9; i += 0.05f)
+        startSize = mainCamera.GetComponent<Camera>().orthographicSize;
+        for (float i = startSize; i <= 9; i += 0.05f)
         {
             mainCamera.GetComponent<Camera>().orthographicSize = i;
             yield return 0;
@@ -235,8 +235,8 @@ public class Player : MonoBehaviour
     IEnumerator CameraSize3()
     {
         StopCoroutine("CameraSize2");
-        cameraSize1 = mainCamera.GetComponent<Camera>().orthographicSize;
-        for (float i = cameraSize1; i >= 7f; i -= 0.4f)
+        startSize = mainCamera.GetComponent<Camera>().orthographicSize;
+        for (float i = startSize; i >= 7f; i -= 0.4f)
         {
             mainCamera.GetComponent<Camera>().orthographicSize = i;
             yield return 0;
@@ -246,8 +246,8 @@ public class Player : MonoBehaviour
     IEnumerator CameraSize4()
     {
         StopCoroutine("CameraSize2");
-        cameraSize1 = mainCamera.GetComponent<Camera>().orthographicSize;
-        for (float i = cameraSize1; i >= 7f; i -= 0.05f)
+        startSize = mainCamera.GetComponent<Camera>().orthographicSize;
+        for (float i = startSize; i >= 7f; i -= 0.05f)
         {
             mainCamera.GetComponent<Camera>().orthographicSize = i;
             yield return 0;
@@ -462,8 +462,8 @@ public class Player : MonoBehaviour
     IEnumerator ExitSpain()
     {
         SoundMgr.inst.ShotSound(7);
-        TrackEntry track4 = enemySpainEfc.state.SetAnimation(0, "dead", false);
-        yield return new WaitForSpineAnimationComplete(track4);
+        TrackEntry track = enemySpainEfc.state.SetAnimation(0, "dead", false);
+        yield return new WaitForSpineAnimationComplete(track);
         enemySpainEfc.gameObject.SetActive(false);
 
 

@@ -24,10 +24,10 @@ public class PluginManager : MonoBehaviour
         AndroidJavaClass jc = new AndroidJavaClass("com.example.mylibrary.UnityBinder");
         Debug.Log("VerCheck111 : ");
 
-        string AppVersion = jc.CallStatic<string>("getAppVersion");
+        string appVersion = jc.CallStatic<string>("getAppVersion");
         string marketVersion = jc.CallStatic<string>("getMarketVersionFast");
 
-        if (System.Version.TryParse(marketVersion, out System.Version market) && market > new System.Version(AppVersion))
+        if (System.Version.TryParse(marketVersion, out System.Version market) && market > new System.Version(appVersion))
         {
             Time.timeScale = 0f;
 
@@ -52,10 +52,9 @@ public class PluginManager : MonoBehaviour
 
 
 
-    public void Payment(int productvalue)
+    public void Payment(int productNum)
     {
-        string productValue;
-        productValue = "Payment" + productvalue;
+        string productValue = "Payment" + productNum;
 
         AndroidJavaClass jc = new AndroidJavaClass("com.example.mylibrary.UnityBinder");
 
